@@ -8,7 +8,6 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using belvalor;
-using belvalor.service;
 
 namespace miravel
 {

@@ -55,7 +55,8 @@ namespace SqlSugar
         // 要写的列：除主键和忽略的列以外的属性
         private static List<string> written<T>(List<string> ignored)
         {
-            return typeof(T).GetProperties().Select(p => p.Name).Where(c => c != key(typeof(T)).Name && !ignored.Contains(c)).ToList();
+            string id = key(typeof(T)).Name;
+            return typeof(T).GetProperties().Select(p => p.Name).Where(c => c != id && !ignored.Contains(c)).ToList();
         }
 
         public SugarQueryable<T> Queryable<T>()

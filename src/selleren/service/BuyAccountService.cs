@@ -101,7 +101,7 @@ namespace selleren.service
             {
                 if (client != null)
                 {
-                    ((IDisposable)client).Dispose();
+                    client.Dispose();
                 }
             }
             return lstOut;

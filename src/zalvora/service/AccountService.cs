@@ -161,7 +161,7 @@ namespace zalvora.service
             {
                 if (client != null)
                 {
-                    ((IDisposable)client).Dispose();
+                    client.Dispose();
                 }
             }
             return lstOut;

@@ -43,10 +43,8 @@ namespace selleren.service
         {
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                SimpleClient<BuyAccount> client2 = new SimpleClient<BuyAccount>(client);
                 // Null comes back when no row has this id; callers must check before use.
-                BuyAccount entity = client2.GetById(id);
-                return entity;
+                return new SimpleClient<BuyAccount>(client).GetById(id);
             }
         }
 
@@ -79,10 +77,8 @@ namespace selleren.service
         {
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                SimpleClient<BuyAccount> client2 = new SimpleClient<BuyAccount>(client);
                 // True only when at least one row was deleted.
-                bool entity = client2.DeleteById(id);
-                return entity;
+                return new SimpleClient<BuyAccount>(client).DeleteById(id);
             }
         }
 

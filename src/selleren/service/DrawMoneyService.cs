@@ -38,9 +38,7 @@ namespace selleren.service
         {
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                SimpleClient<DrawMoney> client2 = new SimpleClient<DrawMoney>(client);
-                DrawMoney entity = client2.GetById(id);
-                return entity;
+                return new SimpleClient<DrawMoney>(client).GetById(id);
             }
         }
 
@@ -76,9 +74,7 @@ namespace selleren.service
         {
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                SimpleClient<DrawMoney> client2 = new SimpleClient<DrawMoney>(client);
-                bool entity = client2.DeleteById(id);
-                return entity;
+                return new SimpleClient<DrawMoney>(client).DeleteById(id);
             }
         }
     }

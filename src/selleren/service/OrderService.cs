@@ -37,9 +37,7 @@ namespace selleren.service
         {
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                SimpleClient<OrderTask> client2 = new SimpleClient<OrderTask>(client);
-                OrderTask entity = client2.GetById(id);
-                return entity;
+                return new SimpleClient<OrderTask>(client).GetById(id);
             }
         }
 
@@ -67,9 +65,7 @@ namespace selleren.service
         {
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                SimpleClient<OrderTask> client2 = new SimpleClient<OrderTask>(client);
-                bool entity = client2.DeleteById(id);
-                return entity;
+                return new SimpleClient<OrderTask>(client).DeleteById(id);
             }
         }
     }

@@ -129,8 +129,7 @@ namespace zalvora.service
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
                 // Deletes by primary key and returns the row count, 0 when the id is absent.
-                int entity = client.Deleteable<Account>(id).ExecuteCommand();
-                return entity;
+                return client.Deleteable<Account>(id).ExecuteCommand();
             }
         }
 

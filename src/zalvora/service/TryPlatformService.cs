@@ -90,8 +90,7 @@ namespace zalvora.service
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
                 // Affected row count, 0 when the id is absent.
-                int entity = client.Deleteable<TryPlatform>(id).ExecuteCommand();
-                return entity;
+                return client.Deleteable<TryPlatform>(id).ExecuteCommand();
             }
         }
     }

@@ -91,8 +91,7 @@ namespace zalvora.service
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
                 // Returns 0 rather than throwing when the id does not exist.
-                int entity = client.Deleteable<WebShop>(id).ExecuteCommand();
-                return entity;
+                return client.Deleteable<WebShop>(id).ExecuteCommand();
             }
         }
     }

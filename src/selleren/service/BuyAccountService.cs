@@ -17,24 +17,24 @@ namespace selleren.service
 {
     public class BuyAccountService
     {
-        public static int update(BuyAccount order)
+        public static int update(BuyAccount buyAccount)
         {
             int num = 0;
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
                 // ExecuteCommand returns the number of rows written, so 0 means no row carried
                 // this entity's key.
-                num += client.Updateable<BuyAccount>(order).ExecuteCommand();
+                num += client.Updateable<BuyAccount>(buyAccount).ExecuteCommand();
             }
             return num;
         }
 
-        public static int insert(BuyAccount order)
+        public static int insert(BuyAccount buyAccount)
         {
             int num = 0;
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                num += client.Insertable<BuyAccount>(order).ExecuteCommand();
+                num += client.Insertable<BuyAccount>(buyAccount).ExecuteCommand();
             }
             return num;
         }

@@ -14,22 +14,22 @@ namespace selleren.service
 {
     public class DrawMoneyService
     {
-        public static int update(DrawMoney order)
+        public static int update(DrawMoney drawMoney)
         {
             int num = 0;
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                num += client.Updateable<DrawMoney>(order).ExecuteCommand();
+                num += client.Updateable<DrawMoney>(drawMoney).ExecuteCommand();
             }
             return num;
         }
 
-        public static int insert(DrawMoney order)
+        public static int insert(DrawMoney drawMoney)
         {
             int num = 0;
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                num += client.Insertable<DrawMoney>(order).ExecuteCommand();
+                num += client.Insertable<DrawMoney>(drawMoney).ExecuteCommand();
             }
             return num;
         }

@@ -17,25 +17,25 @@ namespace zalvora.service
 {
     public class AccountService
     {
-        public static int update(Account order)
+        public static int update(Account account)
         {
             int num = 0;
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
                 // platName is left out of the UPDATE, so a value copied in from a joined read is
                 // never written back.
-                num += client.Updateable<Account>(order).IgnoreColumns(it => new { it.platName }).ExecuteCommand();
+                num += client.Updateable<Account>(account).IgnoreColumns(it => new { it.platName }).ExecuteCommand();
             }
             return num;
         }
 
-        public static int insert(Account order)
+        public static int insert(Account account)
         {
             int num = 0;
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
                 // platName is likewise left out of the INSERT.
-                num += client.Insertable<Account>(order).IgnoreColumns(it => new { it.platName }).ExecuteCommand();
+                num += client.Insertable<Account>(account).IgnoreColumns(it => new { it.platName }).ExecuteCommand();
             }
             return num;
         }

@@ -15,22 +15,22 @@ namespace zalvora.service
 {
     public class TryPlatformService
     {
-        public static int update(TryPlatform order)
+        public static int update(TryPlatform platform)
         {
             int num = 0;
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                num += client.Updateable<TryPlatform>(order).ExecuteCommand();
+                num += client.Updateable<TryPlatform>(platform).ExecuteCommand();
             }
             return num;
         }
 
-        public static int insert(TryPlatform order)
+        public static int insert(TryPlatform platform)
         {
             int num = 0;
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                num += client.Insertable<TryPlatform>(order).ExecuteCommand();
+                num += client.Insertable<TryPlatform>(platform).ExecuteCommand();
             }
             return num;
         }

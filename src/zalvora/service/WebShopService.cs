@@ -15,22 +15,22 @@ namespace zalvora.service
 {
     public class WebShopService
     {
-        public static int update(WebShop order)
+        public static int update(WebShop shop)
         {
             int num = 0;
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                num += client.Updateable<WebShop>(order).ExecuteCommand();
+                num += client.Updateable<WebShop>(shop).ExecuteCommand();
             }
             return num;
         }
 
-        public static int insert(WebShop order)
+        public static int insert(WebShop shop)
         {
             int num = 0;
             using (SqlSugarClient client = DBHelper.GetConnection())
             {
-                num += client.Insertable<WebShop>(order).ExecuteCommand();
+                num += client.Insertable<WebShop>(shop).ExecuteCommand();
             }
             return num;
         }

@@ -54,10 +54,10 @@ namespace tests
             WebShopService.insert(new WebShop { name = "a" });
             WebShopService.insert(new WebShop { name = "b" });
             Assert.Equal(new[] { "b", "a" }, WebShopService.getAll().Select(p => p.name));
-            WebShop b = WebShopService.getTryPlatform("b ");
+            WebShop b = WebShopService.getWebShop("b ");
             b.name = "c";
             Assert.Equal(1, WebShopService.update(b));
-            Assert.Equal("c", WebShopService.getTryPlatform(b.id).name);
+            Assert.Equal("c", WebShopService.getWebShop(b.id).name);
             Assert.Equal(1, WebShopService.DelById(b.id));
             Assert.Equal(0, WebShopService.DelById(b.id));
         }

@@ -34,8 +34,8 @@ namespace MyGameNameSpace
 
             tabs.TabPages.Add(new RecordTab<TryPlatform>("试用平台", t => TryPlatformService.getAll(), TryPlatformService.getTryPlatform,
                 TryPlatformService.insert, TryPlatformService.update, id => TryPlatformService.DelById(id) > 0, r => TryPlatformService.getTryPlatform(r.name)));
-            tabs.TabPages.Add(new RecordTab<WebShop>("网店", t => WebShopService.getAll(), WebShopService.getTryPlatform,
-                WebShopService.insert, WebShopService.update, id => WebShopService.DelById(id) > 0, r => WebShopService.getTryPlatform(r.name)));
+            tabs.TabPages.Add(new RecordTab<WebShop>("网店", t => WebShopService.getAll(), WebShopService.getWebShop,
+                WebShopService.insert, WebShopService.update, id => WebShopService.DelById(id) > 0, r => WebShopService.getWebShop(r.name)));
             tabs.TabPages.Add(new RecordTab<Account>("账号", t => t.filterId == 0 ? AccountService.getAll() : AccountService.getAll(t.filterId), AccountService.get,
                 AccountService.insert, AccountService.update, id => AccountService.DelById(id) > 0, r => AccountService.get(r.name, r.TryPlatformId), "TryPlatformId"));
             tabs.TabPages.Add(new RecordTab<BuyAccount>("买号", t => t.filterId == 0 ? (object)BuyAccountService.getAll() : BuyAccountService.getAll(t.filterId), BuyAccountService.get,

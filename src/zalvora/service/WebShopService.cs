@@ -35,7 +35,7 @@ namespace zalvora.service
             return num;
         }
 
-        public static WebShop getTryPlatform(string name)
+        public static WebShop getWebShop(string name)
         {
             SqlSugarClient client = DBHelper.GetConnection();
             try
@@ -54,7 +54,7 @@ namespace zalvora.service
             return null;
         }
 
-        public static WebShop getTryPlatform(int id)
+        public static WebShop getWebShop(int id)
         {
             SqlSugarClient client = DBHelper.GetConnection();
             try

@@ -53,9 +53,8 @@ namespace SqlSugar
         }
 
         // 要写的列：除主键和忽略的列以外的属性
-        private static List<string> written<T>(List<string> ignored)
+        private static List<string> written<T>(string id, List<string> ignored)
         {
-            string id = key(typeof(T)).Name;
             return typeof(T).GetProperties().Select(p => p.Name).Where(c => c != id && !ignored.Contains(c)).ToList();
         }
 
@@ -89,7 +88,7 @@ namespace SqlSugar
         {
             return new SugarCommand<T>(ignored =>
             {
-                List<string> columns = written<T>(ignored);
+                List<string> columns = written<T>(key(typeof(T)).Name, ignored);
                 return connection.Execute("INSERT INTO " + typeof(T).Name + " (" + string.Join(",", columns)
                     + ") VALUES (" + string.Join(",", columns.Select(c => "@" + c)) + ")", obj);
             });
@@ -100,7 +99,7 @@ namespace SqlSugar
             return new SugarCommand<T>(ignored =>
             {
                 string id = key(typeof(T)).Name;
-                List<string> columns = written<T>(ignored);
+                List<string> columns = written<T>(id, ignored);
                 return connection.Execute("UPDATE " + typeof(T).Name + " SET " + string.Join(",", columns.Select(c => c + "=@" + c))
                     + " WHERE " + id + "=@" + id, obj);
             });
